@@ -91,6 +91,7 @@ public static class Program
 		string[] word = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		float seconds = frame;
 		Action car = null;
+		Ace_IngameUiControl race = Application.loadedLevelName == "Level1" ? Ace_IngameUiControl.Static : null;
 		switch (word.Length > 0 ? word [0] : "") {
 		case "wait":
 			seconds = Number (word [1]);
@@ -102,10 +103,10 @@ public static class Program
 			Input.up.Add (Enum.Parse<KeyCode> (word [1]));
 			break;
 		case "click":
-			if (Application.loadedLevelName == "UpGradeLevel")
+			if (race == null)
 				objects ["Upgrade"].GetComponent<Upgradelevels> ().OnbuttonClick (word [1]);
 			else
-				Ace_IngameUiControl.Static.OnbuttonClick (word [1]);
+				race.OnbuttonClick (word [1]);
 			break;
 		case "press":
 			objects [word [1]].GetComponent<OnpointerDown> ().OnPointerDown (new PointerEventData ());
@@ -118,13 +119,13 @@ public static class Program
 			break;
 		case "boost":
 			seconds = Number (word [1]);
-			car = Ace_IngameUiControl.Static.ReduceNitrousEnergy;
+			car = race.ReduceNitrousEnergy;
 			break;
 		case "crash":
-			Ace_IngameUiControl.Static.gameend ();
+			race.gameend ();
 			break;
 		case "finish":
-			Ace_IngameUiControl.Static.GameFinishMenuActive ();
+			race.GameFinishMenuActive ();
 			break;
 		case "pref":
 			PlayerPrefs.SetInt (word [1], int.Parse (word [2]));
