@@ -198,6 +198,7 @@ public class Ace_IngameUiControl : MonoBehaviour
 		pausemenuparent.SetActive (false);
 		SoundController.Static.muteSounds ();
 		ismenuactive = true;
+		isGemeOver = true;
 		Debug.Log ("GameOver Ad");
 		// The Heyzap interstitial is tried first and Unity Ads is the fallback.
 		if (once) {
@@ -233,6 +234,7 @@ public class Ace_IngameUiControl : MonoBehaviour
 		PlayerPrefs.SetInt (Application.loadedLevelName, 1);
 		SoundController.Static.muteSounds ();
 		ismenuactive = true;
+		isGemeOver = true;
 
 		if (once && Advertisement.IsReady()) {
 			Advertisement.Show ();
