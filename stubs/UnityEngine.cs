@@ -105,7 +105,11 @@ namespace UnityEngine
 
 		public static float deltaTime { get; internal set; }
 
-		public static float timeSinceLevelLoad { get; internal set; }
+		internal static double clock;
+
+		public static float timeSinceLevelLoad {
+			get { return (float)clock; }
+		}
 	}
 
 	public enum KeyCode { Escape, UpArrow, DownArrow, LeftArrow, RightArrow, W, A, S, D }
@@ -264,7 +268,7 @@ namespace UnityEngine
 				}
 			}
 			Time.deltaTime = seconds * Time.timeScale;
-			Time.timeSinceLevelLoad += Time.deltaTime;
+			Time.clock += Time.deltaTime;
 			Broadcast (components, "Update");
 			foreach (var call in invokes.ToArray ()) {
 				if (call.due <= Time.timeSinceLevelLoad) {
@@ -286,7 +290,7 @@ namespace UnityEngine
 			}
 			scene.Clear ();
 			invokes.Clear ();
-			Time.timeSinceLevelLoad = 0;
+			Time.clock = 0;
 			Application.loadedLevelName = loading;
 			loading = null;
 			Debug.Log ("Loaded level " + Application.loadedLevelName);
