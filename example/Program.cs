@@ -77,8 +77,8 @@ public static class Program
 		ui.NitrousBar = Make ("NitrousBar").AddComponent<Image> ();
 		ui.nitrousReduceCount = 100;
 		InputController input = Make ("Input").AddComponent<InputController> ();
-		input.JoyStick_mode = Make ("JoyStick");
-		input.Button_mode = Make ("Buttons");
+		input.JoyStick_mode = Make ("JoyStick", false);
+		input.Button_mode = Make ("Buttons", false);
 		Make ("Startpoint").AddComponent<Startpoint> ().player = Make ("Car").transform;
 		objects ["Car"].transform.position = new Vector3 (5, 0, 40);
 		foreach (string control in new [] { "Forward", "backWard", "Left", "Right", "Brake", "Exit", "Wings", "Booster" })
