@@ -92,7 +92,7 @@ namespace UnityEngine
 			get { return gameObject.transform; }
 		}
 
-		/// <summary>Runs the named method once methodName's delay has passed in scaled game time.</summary>
+		/// <summary>Runs the named method, private ones too, once time seconds of scaled game time have passed.</summary>
 		public void Invoke (string methodName, float time)
 		{
 			Engine.invokes.Add ((this, methodName, Time.timeSinceLevelLoad + time));
