@@ -41,6 +41,11 @@ public static class Program
 		Engine.Step (0);
 	}
 
+	/// <summary>The race's control, while the race is the loaded level; null elsewhere.</summary>
+	static Ace_IngameUiControl Race {
+		get { return Application.loadedLevelName == "Level1" ? Ace_IngameUiControl.Static : null; }
+	}
+
 	static GameObject Make (string name, bool active = true)
 	{
 		GameObject made = new GameObject (name);
@@ -91,7 +96,7 @@ public static class Program
 		string[] word = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		float seconds = frame;
 		Action car = null;
-		Ace_IngameUiControl race = Application.loadedLevelName == "Level1" ? Ace_IngameUiControl.Static : null;
+		Ace_IngameUiControl race = Race;
 		switch (word.Length > 0 ? word [0] : "") {
 		case "wait":
 			seconds = Number (word [1]);
@@ -134,7 +139,8 @@ public static class Program
 			Console.WriteLine ("error: unknown command '" + line + "'");
 			break;
 		}
-		for (int i = 0; i < Math.Max (1, Math.Round (seconds / frame)); i++) {
+		double frames = Math.Max (1, Math.Round (seconds / frame));
+		for (int i = 0; i < frames; i++) {
 			Engine.Step (frame);
 			if (car != null)
 				car ();
@@ -151,8 +157,8 @@ public static class Program
 	public static string Status ()
 	{
 		string status = Application.loadedLevelName + " | timeScale " + Time.timeScale;
-		if (Application.loadedLevelName == "Level1") {
-			Ace_IngameUiControl ui = Ace_IngameUiControl.Static;
+		Ace_IngameUiControl ui = Race;
+		if (ui != null) {
 			InputController input = InputController.Static;
 			status += " | " + ui.Score.text + " | chances " + ui.chances.text + " | nitrous " + ui.NitrousBar.fillAmount.ToString ("0.000")
 				+ " | active: " + string.Join (" ", shown.Where (name => objects [name].activeSelf))
