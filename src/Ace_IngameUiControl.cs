@@ -98,8 +98,10 @@ public class Ace_IngameUiControl : MonoBehaviour
 		}else if (Input.GetKeyDown (KeyCode.Escape) && Time.timeScale==0)
 		{
 			Time.timeScale=1;
+			ismenuactive = false;
 			pausemenuparent.SetActive(true);
 			Resumemenuparent.SetActive(false);
+			SoundController.Static.resetListner();
 		}
 
 		if (!ismenuactive) {

@@ -72,14 +72,16 @@ public class JobTests
 		Assert.True (Active ("ResumeMenu"));
 		Assert.Equal (0, AudioListener.volume);
 		Run ("down Escape", "wait 1");
-		Assert.Equal (nitrous, Ui.nitrousEnergy);
-		Run ("click Resume", "click Pause", "click Resume", "wait 1");
+		Assert.True (Ui.nitrousEnergy > nitrous);
+		Assert.Equal (1, AudioListener.volume);
+		nitrous = Ui.nitrousEnergy;
+		Run ("click Pause", "click Resume", "wait 1");
 		Assert.Equal (1, Time.timeScale);
 		Assert.Equal (1, AudioListener.volume);
 		Assert.True (Active ("PauseButton"));
 		Assert.False (Active ("ResumeMenu"));
 		Assert.True (Ui.nitrousEnergy > nitrous);
-		Assert.Equal (4, Count ("Play click"));
+		Assert.Equal (3, Count ("Play click"));
 		Assert.Equal (1, Count ("Unity ad shown"));
 	}
 
