@@ -257,8 +257,7 @@ public class Ace_IngameUiControl : MonoBehaviour
 	{
 		// 83.456 seconds shows as "1M:  23S:  456Ms".
 		TimeSpan racetime = TimeSpan.FromSeconds (Time.timeSinceLevelLoad - startGameTime);
-		string racetime_string = string.Format ("{0}:  {1}:  {2}", racetime.Minutes + "M", racetime.Seconds + "S", racetime.Milliseconds + "Ms");
-		Score.text = "" + racetime_string;
+		Score.text = string.Format ("{0}:  {1}:  {2}", racetime.Minutes + "M", racetime.Seconds + "S", racetime.Milliseconds + "Ms");
 
 	}
 
